@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows a prompt to shift into drive while gas is pressed and the gear value is below 0.5.
+/// </summary>
+public class SetToDPrompt : MonoBehaviour
+{
+
+    private RCC_UIControllerEdited gas;
+    private Animator animator;
+    public GearPRND gearPRND;
+    // Start is called before the first frame update
+    void Start()
+    {
+        animator = GetComponentInParent<Animator>();
+        gas = GetComponent<RCC_UIControllerEdited>();
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // When the gear value is 0.5 or more, the bool is left as it is, so a prompt already
+        // showing is not hidden here.
+        if(gearPRND.value < 0.5f)
+        {
+            if (gas.pressing)
+            {
+                animator.SetBool("ShowPrompt", true);
+            } 
+            else
+            {
+                animator.SetBool("ShowPrompt", false);
+            }
+        }
+    }
+}

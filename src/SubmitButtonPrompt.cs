@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Analytics;
+
+/// <summary>
+/// Plays the submit prompt when a collider whose parent is named PlayerCar enters the trigger.
+/// </summary>
+public class SubmitButtonPrompt : MonoBehaviour
+{
+    public Animator uiAnimator;
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+
+        // Throws if the entering collider has no parent, since parent is then null.
+        if (other.gameObject.transform.parent.name.Equals("PlayerCar"))
+        {
+            uiAnimator.SetTrigger("SubmitPrompt");
+        }
+
+
+    }
+
+
+}
