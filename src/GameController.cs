@@ -216,7 +216,7 @@ public class GameController : MonoBehaviour
         {
             StaticClasses.LevelScene = levelNumber - 18;     // level number vs level map
 
-            StartCoroutine(LoadNewScene(4));
+            StartCoroutine(LoadNewScene(5));
 
             loadingScreenAnimator.SetTrigger("Fade");
         }

@@ -6,17 +6,17 @@ using UnityEngine.EventSystems;
 /// Such as steering wheel, acceleration pedal, brake pedal, etc.
 /// </summary>
 [AddComponentMenu("BoneCracker Games/Realistic Car Controller/UI/Mobile/Button")]
-public class UIControllerContinuous : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+public class RCC_UIControllerEdited : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     //Input value
     public float input = 0f;
     //Fall/Catch speed
-    float sensitivity;
+    public float sensitivity = 5f;
     /// <summary>
     /// Input rises at sensitivity per second while pressed and falls at gravity per second, so
     /// sensitivity 2 reaches full input in 0.5 seconds.
     /// </summary>
-    float gravity;
+    float gravity = 5f;
     //Pressed or not
     public bool pressing;
 
