@@ -15,8 +15,8 @@ public static class Play
     /// <summary>Runs frames until a scene load that was asked for has happened.</summary>
     public static void UntilLoaded(int buildIndex, float maxSeconds = 5f)
     {
-        Engine.activeSceneIndex = -1;
-        for (int i = 0; i < maxSeconds / FrameTime && Engine.activeSceneIndex != buildIndex; i++) { Frames(); }
+        int loads = Engine.loadCount;
+        for (int i = 0; i < maxSeconds / FrameTime && (Engine.loadCount == loads || Engine.activeSceneIndex != buildIndex); i++) { Frames(); }
         Frames();
     }
 

@@ -175,6 +175,7 @@ public static class Scenes
     {
         GameObject car = Car(name, null, typeof(Drivetrain), typeof(Axles), typeof(CarDynamics), typeof(SoundController), typeof(MobileCarController));
         Make(seat, car.transform, new Vector3(-0.4f, 1.1f, 0.2f), 0, seatComponents);
+        car.transform.Find(name + "Body").tag = "PlayerCar";
         Make("PlayerExitPosition0", car.transform, new Vector3(-1.3f, 0.6f, 0.5f), 0);
         Make("PlayerExitPosition1", car.transform, new Vector3(-1.3f, 0.6f, -0.8f), 0);
         Make("ActualPlayerExitPosition", car.transform, new Vector3(-1.6f, 0f, 0f), 0);

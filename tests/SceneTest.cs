@@ -15,6 +15,8 @@ public abstract class SceneTest
         StaticClasses.steeringMethod = "Wheel";
         StaticClasses.SCREEN_WIDTH_VALUE = StaticClasses.SCREEN_HEIGHT_VALUE = 0;
         Screen.SetResolution(1920, 1080, true);
+        Input.acceleration = Vector3.zero;
+        Input.touches = new Touch[0];
     }
 
     protected static GameController Menu()
@@ -32,5 +34,27 @@ public abstract class SceneTest
         return StaticClasses.theSceneManagerScript;
     }
 
-    protected static Vector3 Pos(float x, float y, float z) => new Vector3(x, y, z);
+    /// <summary>What the game printed while the action ran: logs, analytics and ad calls.</summary>
+    protected static string Printed(System.Action action)
+    {
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter printed = new System.IO.StringWriter();
+        System.Console.SetOut(printed);
+        try { action(); }
+        finally { System.Console.SetOut(console); }
+        return printed.ToString();
+    }
+
+    /// <summary>Real time passes, for the game's stopwatches, then a frame runs.</summary>
+    protected static void Wait(int milliseconds)
+    {
+        System.Threading.Thread.Sleep(milliseconds);
+        Play.Frames();
+    }
+
+    protected static void Place(GameObject car, Transform bay, float across, float along, float turn)
+    {
+        car.transform.position = bay.position + bay.right * across + bay.forward * along;
+        car.transform.rotation = bay.rotation * Quaternion.Euler(0, turn, 0);
+    }
 }

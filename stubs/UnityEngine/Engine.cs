@@ -18,6 +18,8 @@ namespace UnityEngine
         /// </summary>
         public static readonly Dictionary<int, Action> sceneBuilders = new Dictionary<int, Action>();
         public static int activeSceneIndex = -1;
+        /// <summary>How many scenes have been loaded, so the host can wait for the next.</summary>
+        public static int loadCount;
         /// <summary>What was drawn to the screen by Graphics.Blit.</summary>
         public static readonly RenderTexture screen = new RenderTexture(0, 0, 0) { name = "Screen" };
 
@@ -39,6 +41,7 @@ namespace UnityEngine
             routines.Clear();
             invokes.Clear();
             activeSceneIndex = buildIndex;
+            loadCount++;
             loading = true;
             try { sceneBuilders[buildIndex](); }
             finally { loading = false; }
@@ -231,7 +234,9 @@ namespace UnityEngine
         {
             if (obj is GameObject go)
             {
-                foreach (GameObject g in Tree(go).ToArray())
+                GameObject[] tree = Tree(go).ToArray();
+                foreach (Behaviour b in tree.SelectMany(g => g.components).OfType<Behaviour>().ToArray()) { Sleep(b); }
+                foreach (GameObject g in tree)
                 {
                     foreach (Component c in g.components.ToArray()) { Destroy(c); }
                     g.destroyed = true;
