@@ -1,0 +1,249 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LevelTests : SceneTest
+{
+    [Fact] // J5
+    public void LevelStartShowsTheCarInItsBayFromTheOpeningView()
+    {
+        TheSceneManagerScript level = Level(1, 1);
+        Transform holder = Scenes.Get("Level1").transform;
+        Play.Frames();
+
+        Assert.Equal(holder.GetChild(0).position, Scenes.Get("ParkingCylinder").transform.position);
+        Assert.Equal(holder.GetChild(0).position + Vector3.up * 0.3f, level.playerCar.transform.position);
+        Assert.Equal(holder.GetChild(1).position, level.sceneCamera.transform.position);
+        Assert.Equal(holder.GetChild(2).position, level.parkHereSign.transform.position);
+        Assert.Equal(holder.GetChild(3).position, Scenes.Get("BlueAudi").transform.position);
+        Assert.Equal(holder.GetChild(4).position, Scenes.Get("WhiteSedan").transform.position);
+        Assert.False(Scenes.Get("BrownSedan").activeSelf);
+
+        // Each coloured car gets another paint, and never the last one.
+        Color[] paints = level.trafficCars.Select(c => c.GetComponent<MeshRenderer>().material.GetColor("_Color")).ToArray();
+        Assert.Equal(paints.Length, paints.Distinct().Count());
+        Assert.DoesNotContain(StaticClasses.trafficCarMaterials.Last().GetColor("_Color"), paints);
+    }
+
+    [Theory] // J5
+    [InlineData(2, 1, "BlueAudi", 3)]
+    [InlineData(13, 2, "BlueAudi", 3)]
+    [InlineData(14, 2, "RedAudi", 5)]
+    [InlineData(15, 2, "ParkingMark", 6)]
+    [InlineData(16, 3, "YellowChevrolet", 4)]
+    [InlineData(17, 3, "Toyota", 4)]
+    [InlineData(18, 3, "OldAudi", 4)]
+    [InlineData(19, 5, "YellowChevrolet", 5)]
+    [InlineData(20, 5, "OldAudi", 3)]
+    public void EachLevelLaysOutItsCars(int levelNumber, int buildIndex, string name, int spot)
+    {
+        Level(levelNumber, buildIndex);
+        Transform holder = Scenes.Get("Level" + StaticClasses.LevelScene).transform;
+        Assert.Equal(holder.GetChild(spot).position, Scenes.Get(name).transform.position);
+    }
+
+    [Fact] // J6
+    public void EachStartPutsTheCarAtTheStartAndEveryThirdShowsAnAd()
+    {
+        TheSceneManagerScript level = Level(1, 1);
+        string[] starts = Enumerable.Range(0, 3).Select(i => Printed(() =>
+        {
+            level.sceneStart();
+            Play.Frames();
+        })).ToArray();
+
+        Assert.Equal(new[] { false, false, true }, starts.Select(s => s.Contains("Appodeal: show")));
+        Assert.Equal(level.carStartPosition.position, level.playerCar.transform.position);
+        Assert.Equal("02:00", level.timeText.text);
+        Assert.True(level.interiorCarCamera.activeSelf);
+        Assert.False(level.sceneCamera.activeSelf);
+    }
+
+    [Fact] // J6
+    public void TheCountdownPromptsAndSubmitsOnceTimeIsUp()
+    {
+        TheSceneManagerScript level = Level(1, 1);
+        level.timeToCompleteInSeconds = 61;
+        level.sceneStart();
+        Play.Frames();
+        Assert.Equal(("01:01", "01:01"), (level.timeText.text, level.timeTextFPS.text));
+
+        Wait(1050);
+        Assert.Equal("01:00", level.timeText.text);
+        Assert.Contains("Animate", Scenes.Get<Animator>("SubmitButton").triggers);
+        Assert.Contains("SubmitButtonAnimate", level.firstPersonUIAnimator.triggers);
+
+        level.timeToCompleteInSeconds = 0;
+        Play.Frames();
+        Assert.StartsWith("Time is Up!", level.additionalInfoAboutEnd.text);
+        Assert.Equal("00:00", level.textTimeValue.text);
+    }
+
+    [Fact] // J7
+    public void SubmitNeedsParkThenGradesThePoseInTheBaysOwnFrame()
+    {
+        TheSceneManagerScript level = Level(3, 1);
+        Transform bay = level.parkingZoneCenter;
+        level.sceneStart();
+        level.mobileButtons.gearHandle.value = 3;
+        Play.Frames();
+        level.Submit("OnTime");
+        Assert.Equal("Gear must be set to P!", Scenes.Get<Text>("InfoToPlayer").text);
+        Assert.Equal("", level.textABCDF.text);
+
+        level.mobileButtons.gearHandle.value = 0;
+        Play.Frames();
+        // 0.1 across, 0.55 along and 2.5 degrees off a bay turned 50 degrees: tier 8.
+        Place(level.playerCar, bay, 0.1f, 0.55f, 2.5f);
+        level.Submit("OnTime");
+        Assert.Equal(("PASS", "B+"), (level.textPassOrFail.text, level.textABCDF.text));
+        Assert.Equal("B+", PlayerPrefs.GetString("Level3"));
+
+        level.sceneStart();
+        Place(level.playerCar, bay, 0.5f, 0f, 0f);
+        level.Submit("OnTime");
+        Assert.Equal(("FAIL", "F"), (level.textPassOrFail.text, level.textABCDF.text));
+        Assert.Equal("B+", PlayerPrefs.GetString("Level3"));
+    }
+
+    [Fact] // J7
+    public void OwnLaddersGradeAndOutOfTimeInGearCostsAStep()
+    {
+        TheSceneManagerScript level = Level(16, 3);
+        Transform bay = level.parkingZoneCenter;
+        level.sceneStart();
+        level.mobileButtons.gearHandle.value = 3;
+        Play.Frames();
+        // Overtaking grades z tight and x loose: the default would give C- here.
+        Place(level.playerCar, bay, 0.3f, 0.05f, 1f);
+        level.Submit("OutOfTime");
+        Assert.Equal("A-", level.textABCDF.text);
+        Assert.Equal("A-", PlayerPrefs.GetString("Level16"));
+
+        level.sceneStart();
+        Play.Frames();
+        Place(level.playerCar, bay, 0.3f, 0.05f, 1f);
+        level.Submit("OnTime");
+        Assert.Equal("A", PlayerPrefs.GetString("Level16"));
+        Assert.Equal(level.textTimeValue.text, PlayerPrefs.GetString("Level16Time"));
+
+        // Then the car is shown moving from where it stopped into the bay.
+        Play.Seconds(2.5f);
+        Assert.True(Vector3.Distance(bay.position, level.playerCar.transform.position) < 0.02f);
+        Assert.True(Quaternion.Angle(bay.rotation, level.playerCar.transform.rotation) <= 0.5f);
+        Assert.False(level.playerCarCollider.enabled);
+    }
+
+    [Fact] // J8
+    public void ACrashFailsTheAttemptAndAHitPedestrianIsPutBackNextStart()
+    {
+        TheSceneManagerScript level = Level(1, 1);
+        level.sceneStart();
+        GameObject walker = Scenes.Get("Walker");
+        Vector3 home = walker.transform.position;
+        Play.Seconds(2f);
+        Assert.NotEqual(home, walker.transform.position);
+
+        Play.Touch(level.playerCarCollider.gameObject, walker);
+        Assert.True(level.mobileCarController.isDamaged);
+        Assert.Equal(("FAIL", "F"), (level.textPassOrFail.text, level.textABCDF.text));
+        Assert.Equal("The Car Has Been Damaged!", level.additionalInfoAboutEnd.text);
+        Assert.False(PlayerPrefs.HasKey("Level1"));
+
+        level.sceneStart();
+        Assert.Equal(home, walker.transform.position);
+        Assert.False(level.mobileCarController.isDamaged);
+    }
+
+    [Fact] // J9
+    public void ExitIsRefusedWithoutRoomAndTheMessageGoesBackAfterFiveSeconds()
+    {
+        TheSceneManagerScript level = Level(1, 1);
+        level.sceneStart();
+        GameObject wall = new GameObject("Wall", typeof(BoxCollider));
+        wall.transform.position = level.playerCar.transform.position - level.playerCar.transform.right * 2f;
+        wall.GetComponent<BoxCollider>().size = new Vector3(0.4f, 3f, 6f);
+
+        level.CarExit();
+        Text info = Scenes.Get<Text>("InfoToPlayer");
+        Assert.Equal("Not Enough Space to Exit!", info.text);
+        Assert.False(level.playerFPS.activeSelf);
+        Play.Seconds(5.02f);
+        Assert.Equal("Let's park this Car!", info.text);
+
+        wall.layer = 2;
+        level.CarExit();
+        Assert.True(level.playerFPS.activeSelf);
+        Assert.Equal(level.actualPlayerExitPosition.position, level.playerFPS.transform.position);
+        Assert.Equal((false, true), (level.canvasCar.activeSelf, level.canvasFPS.activeSelf));
+
+        level.CarEnter();
+        Assert.Equal((false, true, true), (level.playerFPS.activeSelf, level.interiorCarCamera.activeSelf, level.canvasCar.activeSelf));
+    }
+
+    [Fact] // J9
+    public void LeavingTheAreaPutsTheCarBackOrThePlayerBesideIt()
+    {
+        TheSceneManagerScript level = Level(1, 1);
+        level.sceneStart();
+        Play.Frames();
+        level.playerCar.transform.position = new Vector3(80, 0, 80);
+        Play.Touch(Scenes.Get("Border"), level.playerCarCollider.gameObject);
+        Assert.Equal(level.carStartPosition.position, level.playerCar.transform.position);
+
+        level.CarExit();
+        level.playerFPS.transform.position = new Vector3(80, 0, 80);
+        Play.Touch(Scenes.Get("Border"), level.playerFPS);
+        Assert.Equal(level.playerCar.transform.position + Vector3.forward * 4, level.playerFPS.transform.position);
+
+        GameObject wall = new GameObject("Wall", typeof(BoxCollider));
+        Play.Touch(Scenes.Get("ExitRoom"), level.playerFPS);
+        Assert.False(StaticClasses.carExitEnoughRoom.isColliding);
+        Play.Touch(Scenes.Get("ExitRoom"), wall);
+        Assert.True(StaticClasses.carExitEnoughRoom.isColliding);
+        Play.Touch(Scenes.Get("ExitRoom"), wall, "OnTriggerExit");
+        Assert.False(StaticClasses.carExitEnoughRoom.isColliding);
+    }
+
+    [Fact] // J10
+    public void PauseStopsTheTimerAndResumeLetsItGoOn()
+    {
+        TheSceneManagerScript level = Level(1, 1);
+        level.sceneStart();
+        level.PauseButtonPressed();
+        Wait(1100);
+        level.SettingsButtonPressed();
+        level.BackFromSettings();
+        Assert.Equal(new[] { "On", "SettingsOn", "SettingsOff" }, Scenes.Get<Animator>("OnPauseMenu").triggers);
+        level.ResumeButtonPressed();
+        Play.Frames();
+        Assert.Equal("02:00", level.timeText.text);
+        Wait(1100);
+        Assert.Equal("01:59", level.timeText.text);
+        Assert.Equal(new[] { "Off", "On" }, Scenes.Get<Animator>("DrivingDashboard").triggers);
+
+        level.PauseButtonPressedFromFirstPerson();
+        Wait(1100);
+        level.SettingsButtonPressedFromFirstPerson();
+        level.BackFromSettingsFromFirstPerson();
+        level.ResumeButtonPressedFromFirstPerson();
+        Play.Frames();
+        Assert.Equal("01:59", level.timeText.text);
+        Assert.Equal(new[] { "On", "SettingsOn", "SettingsOff", "Off" }, level.firstPersonOnPauseMenuAnimator.triggers);
+
+        Menu().LoadFreeDrive();
+        Play.UntilLoaded(Scenes.FreeDrive);
+        SceneManagerFreeDrive freeDrive = Object.FindObjectOfType<SceneManagerFreeDrive>();
+        freeDrive.PauseButtonPressedFromFirstPerson();
+        freeDrive.SettingsButtonPressedFromFirstPerson();
+        freeDrive.BackFromSettingsFromFirstPerson();
+        freeDrive.ResumeButtonPressedFromFirstPerson();
+        freeDrive.PauseButtonPressed();
+        freeDrive.SettingsButtonPressed();
+        freeDrive.BackFromSettings();
+        freeDrive.ResumeButtonPressed();
+        Assert.Equal(new[] { "On", "SettingsOn", "SettingsOff", "Off" }, Scenes.Get<Animator>("FirstPersonOnPauseMenu").triggers);
+        Assert.Equal(new[] { "On", "SettingsOn", "SettingsOff", "Off" }, Scenes.Get<Animator>("OnPauseMenu").triggers);
+    }
+}
