@@ -52,6 +52,16 @@ public abstract class SceneTest
         Play.Frames();
     }
 
+    /// <summary>Runs frames until the condition holds, failing after the given game time.</summary>
+    protected static void Until(System.Func<bool> condition, float maxSeconds = 30f)
+    {
+        for (float t = 0; !condition(); t += Play.FrameTime)
+        {
+            Assert.True(t < maxSeconds, "still waiting after " + maxSeconds + " s");
+            Play.Frames();
+        }
+    }
+
     protected static void Place(GameObject car, Transform bay, float across, float along, float turn)
     {
         car.transform.position = bay.position + bay.right * across + bay.forward * along;

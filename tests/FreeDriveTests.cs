@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FreeDriveTests : SceneTest
+{
+    static SceneManagerFreeDrive FreeDrive()
+    {
+        Menu().LoadFreeDrive();
+        Play.UntilLoaded(Scenes.FreeDrive);
+        return Object.FindObjectOfType<SceneManagerFreeDrive>();
+    }
+
+    [Fact] // J12
+    public void ThePlayerDrivesTheCarWalkedIntoAndGetsOutBesideIt()
+    {
+        SceneManagerFreeDrive freeDrive = FreeDrive();
+        GameObject carA = Scenes.Get("CarA"), carB = Scenes.Get("CarB"), player = Scenes.Get("PlayerFPS");
+        player.SendMessage("OnControllerColliderHit", new ControllerColliderHit(carA.transform.Find("CarABody").GetComponent<Collider>()));
+        player.SendMessage("OnControllerColliderHit", new ControllerColliderHit(carB.transform.Find("CarBBody").GetComponent<Collider>()));
+        freeDrive.CarEnter();
+        Play.Frames();
+
+        Assert.Same(carB, freeDrive.currentActiveCar);
+        Assert.NotNull(carB.GetComponent<MobileCarController>().mobileButtons);
+        Assert.Null(carA.GetComponent<MobileCarController>().mobileButtons);
+        Assert.Same(carB, Scenes.Get<RCC_Camera>("RCCCamera").playerCar);
+        Assert.True(Vector3.Distance(carB.transform.position, Scenes.Get("RCCCamera").transform.position) < 7f);
+        Assert.Equal((true, false), (Scenes.Get("RCCCanvas").activeSelf, player.activeSelf));
+
+        // The interior view: the three mirror cameras render into the scene's mirror textures.
+        RenderTexture[] mirrors = { freeDrive.leftMirrorTexture, freeDrive.rightMirrorTexture, freeDrive.middleMirrorTexture };
+        freeDrive.ChangeCamera();
+        int[] before = mirrors.Select(m => m.writes).ToArray();
+        Play.Seconds(0.5f);
+        Assert.True(Scenes.Get("InteriorCamera").activeSelf);
+        Assert.Same(carB.transform, Scenes.Get("InteriorCamera").transform.parent);
+        Assert.All(mirrors.Zip(before), m => Assert.True(m.First.writes - m.Second >= 4));
+        freeDrive.ChangeCamera();
+        before = mirrors.Select(m => m.writes).ToArray();
+        Play.Seconds(0.5f);
+        Assert.Equal((false, true), (Scenes.Get("InteriorCamera").activeSelf, Scenes.Get("RCCCamera").activeSelf));
+        Assert.Equal(before, mirrors.Select(m => m.writes));
+
+        freeDrive.CarExit();
+        Assert.Equal(carB.transform.Find("ActualPlayerExitPosition").position, player.transform.position);
+        Assert.Equal((true, false), (player.activeSelf, Scenes.Get("RCCCanvas").activeSelf));
+        Assert.Null(freeDrive.currentActiveCar);
+        Assert.Null(carB.GetComponent<MobileCarController>().mobileButtons);
+    }
+
+    [Fact] // J12: the ad comes a minute into the drive, so this one takes a minute.
+    public void AnAdIsCountedDownFromThreeSeconds()
+    {
+        SceneManagerFreeDrive freeDrive = FreeDrive();
+        List<string> shown = new List<string>();
+        string printed = Printed(() =>
+        {
+            while (freeDrive.elapsedTime <= 60)
+            {
+                Wait(250);
+                if (shown.LastOrDefault() != freeDrive.infoToPlayerFirstPerson.text) { shown.Add(freeDrive.infoToPlayerFirstPerson.text); }
+            }
+        });
+        Assert.Equal(new[] { "", "Ad will be shown in 3 seconds", "Ad will be shown in 2 seconds", "Ad will be shown in 1 second", "Choose Car and Drive!" }, shown);
+        Assert.Equal("Enjoy Driving!", Scenes.Get<UnityEngine.UI.Text>("InfoToPlayer").text);
+        Assert.Single(printed.Split('\n').Where(line => line.StartsWith("Appodeal: show")));
+    }
+}
