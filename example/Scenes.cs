@@ -159,6 +159,9 @@ public static class Scenes
     {
         Camera camera = Make(name, car, position, 180, typeof(Camera), typeof(LessFrameManualRender)).GetComponent<Camera>();
         camera.GetComponent<LessFrameManualRender>().FPS = 10;
+        // Mirrors are drawn only by hand, and only while their renderer is on.
+        camera.enabled = false;
+        camera.GetComponent<LessFrameManualRender>().enabled = false;
         camera.targetTexture = new RenderTexture(256, 128, 0) { name = name + "Texture" };
         return camera;
     }
@@ -395,6 +398,7 @@ public static class Scenes
         manager.canvasFPS = fpsCanvas;
         manager.gearPRND = buttons.gearHandle.GetComponent<GearPRND>();
         manager.TPSCamera = Make("TPSCamera", null, typeof(Camera), typeof(LessFrameEnableDisable));
+        manager.TPSCamera.GetComponent<Camera>().targetTexture = new RenderTexture(512, 256, 0) { name = "TPSTexture" };
         FirstPersonToggles(out manager.wheelSteeringToggleFromFirstPerson, out manager.arrowSteeringToggleFromFirstPerson, out manager.tiltSteeringToggleFromFirstPerson,
             out manager.lowQualityToggleFromFirstPerson, out manager.normalQualityToggleFromFirstPerson, out manager.highQualityToggleFromFirstPerson);
 
