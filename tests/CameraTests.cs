@@ -17,7 +17,7 @@ public class CameraTests : SceneTest
         Play.Frames(5);
         area.OnEndDrag(new PointerEventData());
         Play.Frames(5);
-        Assert.Equal(5f, camera.transform.eulerAngles.y, 2);
+        Assert.Equal(5f, camera.transform.rotation.eulerAngles.y, 2);
 
         Input.touches = new[]
         {

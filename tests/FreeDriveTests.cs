@@ -5,13 +5,6 @@ using Xunit;
 
 public class FreeDriveTests : SceneTest
 {
-    static SceneManagerFreeDrive FreeDrive()
-    {
-        Menu().LoadFreeDrive();
-        Play.UntilLoaded(Scenes.FreeDrive);
-        return Object.FindObjectOfType<SceneManagerFreeDrive>();
-    }
-
     [Fact] // J12
     public void ThePlayerDrivesTheCarWalkedIntoAndGetsOutBesideIt()
     {

@@ -44,8 +44,7 @@ public class HelperTests : SceneTest
         Play.Seconds(3f);
         Assert.Contains("20.0 ms (50 fps)", GUI.labels);
 
-        Menu().LoadFreeDrive();
-        Play.UntilLoaded(Scenes.FreeDrive);
+        FreeDrive();
         RenderTexture thirdPerson = Scenes.Get<Camera>("TPSCamera").targetTexture;
         writes = thirdPerson.writes;
         Play.Seconds(1f);

@@ -232,9 +232,7 @@ public class LevelTests : SceneTest
         Assert.Equal("01:59", level.timeText.text);
         Assert.Equal(new[] { "On", "SettingsOn", "SettingsOff", "Off" }, level.firstPersonOnPauseMenuAnimator.triggers);
 
-        Menu().LoadFreeDrive();
-        Play.UntilLoaded(Scenes.FreeDrive);
-        SceneManagerFreeDrive freeDrive = Object.FindObjectOfType<SceneManagerFreeDrive>();
+        SceneManagerFreeDrive freeDrive = FreeDrive();
         freeDrive.PauseButtonPressedFromFirstPerson();
         freeDrive.SettingsButtonPressedFromFirstPerson();
         freeDrive.BackFromSettingsFromFirstPerson();

@@ -37,9 +37,8 @@ public class MenuTests : SceneTest
         Level(19, 5);
         Assert.Equal(5, Engine.activeSceneIndex);
         Assert.Equal(Scenes.Get("Level1").transform.GetChild(5).position, Scenes.Get("YellowChevrolet").transform.position);
-        Menu().LoadFreeDrive();
-        Play.UntilLoaded(Scenes.FreeDrive);
-        Assert.NotNull(Object.FindObjectOfType<SceneManagerFreeDrive>());
+        Assert.NotNull(FreeDrive());
+        Assert.Equal(Scenes.FreeDrive, Engine.activeSceneIndex);
     }
 
     [Fact] // J2
@@ -71,9 +70,7 @@ public class MenuTests : SceneTest
         Assert.Contains("Fade", Scenes.Get<Animator>("FirstPersonFade").triggers);
         Play.UntilLoaded(Scenes.MainMenu);
 
-        Menu().LoadFreeDrive();
-        Play.UntilLoaded(Scenes.FreeDrive);
-        Object.FindObjectOfType<SceneManagerFreeDrive>().MainMenuButtonFromFirstPerson();
+        FreeDrive().MainMenuButtonFromFirstPerson();
         Play.UntilLoaded(Scenes.MainMenu);
         Assert.Equal(Scenes.MainMenu, Engine.activeSceneIndex);
 
@@ -118,9 +115,7 @@ public class MenuTests : SceneTest
         Assert.True(Scenes.Get<Toggle>("ToggleQualityLow").isOn);
         Assert.False(Scenes.Get<Toggle>("ToggleQualityNormal").isOn);
 
-        Menu().LoadFreeDrive();
-        Play.UntilLoaded(Scenes.FreeDrive);
-        SceneManagerFreeDrive freeDrive = Object.FindObjectOfType<SceneManagerFreeDrive>();
+        SceneManagerFreeDrive freeDrive = FreeDrive();
         Assert.True(freeDrive.lowQualityToggleFromFirstPerson.isOn);
         Play.Choose(freeDrive.highQualityToggleFromFirstPerson, freeDrive.lowQualityToggleFromFirstPerson, freeDrive.normalQualityToggleFromFirstPerson);
         freeDrive.SetQuality();
@@ -174,9 +169,7 @@ public class MenuTests : SceneTest
         Play.Frames(2);
         Assert.Equal(("Wheel", -0.5f), (StaticClasses.steeringMethod, level.mobileCarController.steering));
 
-        Menu().LoadFreeDrive();
-        Play.UntilLoaded(Scenes.FreeDrive);
-        SceneManagerFreeDrive freeDrive = Object.FindObjectOfType<SceneManagerFreeDrive>();
+        SceneManagerFreeDrive freeDrive = FreeDrive();
         Assert.True(freeDrive.wheelSteeringToggleFromFirstPerson.isOn);
         Play.Choose(freeDrive.arrowSteeringToggleFromFirstPerson, freeDrive.wheelSteeringToggleFromFirstPerson, freeDrive.tiltSteeringToggleFromFirstPerson);
         freeDrive.SetSteeringMethodFromFirstPerson();

@@ -34,6 +34,13 @@ public abstract class SceneTest
         return StaticClasses.theSceneManagerScript;
     }
 
+    protected static SceneManagerFreeDrive FreeDrive()
+    {
+        Menu().LoadFreeDrive();
+        Play.UntilLoaded(Scenes.FreeDrive);
+        return Object.FindObjectOfType<SceneManagerFreeDrive>();
+    }
+
     /// <summary>What the game printed while the action ran: logs, analytics and ad calls.</summary>
     protected static string Printed(System.Action action)
     {

@@ -24,7 +24,7 @@ public class TrafficTests : SceneTest
         Assert.Equal((1, 20f), (cars[0].currentWaypoint, cars[0].speed));
         Until(() => cars[0].transform.position.z >= 40);
         Assert.Equal(60f, cars[0].speed);
-        Assert.Equal(0f, cars[0].transform.eulerAngles.y, 1);
+        Assert.Equal(0f, cars[0].transform.rotation.eulerAngles.y, 1);
 
         // At the end of the road it is sent back to the start.
         Play.Touch(Scenes.Get("TrafficEnd"), cars[0].transform.GetChild(0).gameObject);

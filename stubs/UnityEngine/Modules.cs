@@ -18,7 +18,6 @@ namespace UnityEngine
 
         // The maximum is excluded; an empty range gives the minimum.
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 
     public static class PlayerPrefs
@@ -281,7 +280,6 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 
         public AnimationClip clip;
-        public bool isPlaying;
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -290,8 +288,8 @@ namespace UnityEngine
         }
 
         public AnimationClip GetClip(string name) => clips.TryGetValue(name, out AnimationClip c) ? c : null;
-        public bool Play() => isPlaying = clip != null;
-        public void Stop() => isPlaying = false;
+        public bool Play() => clip != null;
+        public void Stop() { }
     }
 
     public class YieldInstruction

@@ -35,7 +35,6 @@ namespace UnityEngine
             return copy;
         }
 
-        public static void Destroy(Object obj) => Engine.Destroy(obj);
         public static void DestroyImmediate(Object obj) => Engine.Destroy(obj);
     }
 
@@ -131,7 +130,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -140,7 +138,7 @@ namespace UnityEngine
         internal bool awoken, live, started;
 
         public bool enabled { get => enabledValue; set => Engine.SetEnabled(this, value); }
-        public bool isActiveAndEnabled => enabledValue && gameObject.activeInHierarchy;
+        internal bool isActiveAndEnabled => enabledValue && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -184,10 +182,8 @@ namespace UnityEngine
             set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Matrix4x4 localToWorldMatrix =>
             Matrix4x4.TRS(position, rotation, parentValue == null ? localScale : Vector3.Scale(localScale, parentValue.localToWorldMatrix.scale));
@@ -215,7 +211,7 @@ namespace UnityEngine
             return parentValue == null ? inParent : parentValue.TransformPoint(inParent);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 inParent = parentValue == null ? point : parentValue.InverseTransformPoint(point);
             return Divide(Quaternion.Inverse(localRotation) * (inParent - localPosition));

@@ -23,9 +23,8 @@ namespace UnityEngine.EventSystems
 {
     public class BaseEventData
     {
-        public bool used { get; private set; }
-
-        public void Use() => used = true;
+        // Marks the event as used; nothing here reads it.
+        public void Use() { }
     }
 
     public class PointerEventData : BaseEventData
