@@ -207,7 +207,7 @@ public static class Scenes
     static void BuildLevelScene(int buildIndex)
     {
         named.Clear();
-        GameController controller = GameController(new GameObject[0]);
+        GameController(new GameObject[0]);
         GameObject infoToPlayer = Make("InfoToPlayer", null, typeof(Text), typeof(Animator));
         GameObject playerCar = PlayerCar("PlayerCar", "InteriorCamera", typeof(Camera), typeof(AudioListener), typeof(CameraZoom));
         CameraZoom zoom = playerCar.transform.Find("InteriorCamera").GetComponent<CameraZoom>();
@@ -321,7 +321,7 @@ public static class Scenes
                 coloured.AddRange(TrafficCars(parked, "BlueAudi", "YellowChevrolet", "RedAudi", "GreenSedan", "GreyVan", "WhiteTaxi"));
                 Route("Waypoints2", new Vector3(-40, 0, 70), new Vector3(40, 0, 70));
                 Route("Waypoints3", new Vector3(-40, 0, 80), new Vector3(40, 0, 80), new Vector3(40, 0, 90));
-                MyEditorScript editorScript = Make<MyEditorScript>("EditorScript", null);
+                Make<MyEditorScript>("EditorScript", null);
             }
             else if (buildIndex == 3)
             {
@@ -337,15 +337,25 @@ public static class Scenes
                 Route("Waypoints6", new Vector3(-40, 0, 80), new Vector3(40, 0, 80));
                 Route("Waypoints7", new Vector3(40, 0, 90), new Vector3(-40, 0, 90), new Vector3(-40, 0, 95));
             }
+            // The prefabs that levels 19 and 20 spawn.
+            GameObject miniCooper = Engine.MakeAsset(TrafficCars(null, "MiniCooper")[0]);
+            GameObject yellowSedan = Engine.MakeAsset(TrafficCars(null, "YellowSedan")[0]);
             for (int i = 0; i < scripts.Length; i++)
             {
                 GameObject holder = LevelHolder(i + 1, scripts[i], levelsParent, 90 * (i % 2));
                 levels.Add(holder);
-                foreach (string field in new[] { "perpendicularParkingLines", "miniCooper", "yellowSedan" })
+                if (holder.GetComponent<Level17>() != null) { holder.GetComponent<Level17>().perpendicularParkingLines = perpendicular; }
+                if (holder.GetComponent<Level19>() is Level19 level19)
                 {
-                    System.Reflection.FieldInfo slot = scripts[i].GetField(field);
-                    if (slot == null) { continue; }
-                    slot.SetValue(holder.GetComponent<LevelParent>(), field == "perpendicularParkingLines" ? perpendicular : Engine.MakeAsset(TrafficCars(null, field == "miniCooper" ? "MiniCooper" : "YellowSedan")[0]));
+                    level19.perpendicularParkingLines = perpendicular;
+                    level19.miniCooper = miniCooper;
+                    level19.yellowSedan = yellowSedan;
+                }
+                if (holder.GetComponent<Level20>() is Level20 level20)
+                {
+                    level20.perpendicularParkingLines = perpendicular;
+                    level20.miniCooper = miniCooper;
+                    level20.yellowSedan = yellowSedan;
                 }
             }
         }
@@ -380,7 +390,7 @@ public static class Scenes
     static void BuildFreeDrive()
     {
         named.Clear();
-        GameController controller = GameController(new GameObject[0]);
+        GameController(new GameObject[0]);
         GameObject infoToPlayer = Make("InfoToPlayer", null, typeof(Text), typeof(Animator));
         GameObject interior = Make("InteriorCamera", null, typeof(Camera), typeof(AudioListener), typeof(CameraZoom));
         RCC_MobileButtonsEdited buttons = CarCanvas(infoToPlayer, interior.GetComponent<CameraZoom>());

@@ -58,6 +58,6 @@ public class FreeDriveTests : SceneTest
         });
         Assert.Equal(new[] { "", "Ad will be shown in 3 seconds", "Ad will be shown in 2 seconds", "Ad will be shown in 1 second", "Choose Car and Drive!" }, shown);
         Assert.Equal("Enjoy Driving!", Scenes.Get<UnityEngine.UI.Text>("InfoToPlayer").text);
-        Assert.Single(printed.Split('\n').Where(line => line.StartsWith("Appodeal: show")));
+        Assert.Single(printed.Split('\n'), line => line.StartsWith("Appodeal: show"));
     }
 }

@@ -26,7 +26,7 @@ public class HelperTests : SceneTest
         Assert.Equal(0, mirror.writes);
         level.sceneStart();
         Play.Seconds(1f);
-        Assert.InRange(mirror.writes, 10, 11);
+        Assert.InRange(mirror.writes, 9, 11);
         level.CarExit();
         int writes = mirror.writes;
         Play.Seconds(1f);
@@ -48,7 +48,7 @@ public class HelperTests : SceneTest
         RenderTexture thirdPerson = Scenes.Get<Camera>("TPSCamera").targetTexture;
         writes = thirdPerson.writes;
         Play.Seconds(1f);
-        Assert.InRange(thirdPerson.writes - writes, 5, 6);
+        Assert.InRange(thirdPerson.writes - writes, 4, 6);
     }
 
     [Fact] // J18

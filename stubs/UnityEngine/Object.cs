@@ -54,11 +54,11 @@ namespace UnityEngine
         {
             this.name = name;
             transform = (Transform)AddComponent(components.Contains(typeof(RectTransform)) ? typeof(RectTransform) : typeof(Transform));
+            Engine.objects.Add(this);
             foreach (Type type in components.Where(t => !typeof(Transform).IsAssignableFrom(t)))
             {
                 AddComponent(type);
             }
-            Engine.objects.Add(this);
         }
 
         public GameObject gameObject => this;
