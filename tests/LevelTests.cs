@@ -86,14 +86,12 @@ public class LevelTests : SceneTest
         TheSceneManagerScript level = Level(3, 1);
         Transform bay = level.parkingZoneCenter;
         level.sceneStart();
-        level.mobileButtons.gearHandle.value = 3;
-        Play.Frames();
+        Gear(level, 3);
         level.Submit("OnTime");
         Assert.Equal("Gear must be set to P!", Scenes.Get<Text>("InfoToPlayer").text);
         Assert.Equal("", level.textABCDF.text);
 
-        level.mobileButtons.gearHandle.value = 0;
-        Play.Frames();
+        Gear(level, 0);
         // 0.1 across, 0.55 along and 2.5 degrees off a bay turned 50 degrees: tier 8.
         Place(level.playerCar, bay, 0.1f, 0.55f, 2.5f);
         level.Submit("OnTime");
@@ -113,8 +111,7 @@ public class LevelTests : SceneTest
         TheSceneManagerScript level = Level(16, 3);
         Transform bay = level.parkingZoneCenter;
         level.sceneStart();
-        level.mobileButtons.gearHandle.value = 3;
-        Play.Frames();
+        Gear(level, 3);
         // Overtaking grades z tight and x loose: the default would give C- here.
         Place(level.playerCar, bay, 0.3f, 0.05f, 1f);
         level.Submit("OutOfTime");

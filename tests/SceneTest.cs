@@ -69,6 +69,13 @@ public abstract class SceneTest
         }
     }
 
+    /// <summary>The P/R/N/D handle set by hand, read by the buttons in the next frame.</summary>
+    protected static void Gear(TheSceneManagerScript level, float value)
+    {
+        level.mobileButtons.gearHandle.value = value;
+        Play.Frames();
+    }
+
     protected static void Place(GameObject car, Transform bay, float across, float along, float turn)
     {
         car.transform.position = bay.position + bay.right * across + bay.forward * along;
