@@ -130,7 +130,7 @@ public static class Scenes
         gear.drivingDashboardAnimator = dashboard.GetComponent<Animator>();
         buttons.gasButton.gameObject.AddComponent<SetToDPrompt>().gearPRND = gear;
 
-        Image area = Make("CameraArea", dashboard, typeof(Image), typeof(EventTrigger), typeof(CameraRotation)).GetComponent<Image>();
+        Image area = Make("CameraArea", dashboard, typeof(RectTransform), typeof(Image), typeof(EventTrigger), typeof(CameraRotation)).GetComponent<Image>();
         area.GetComponent<CameraRotation>().camera = cameraZoom.GetComponent<Camera>();
         cameraZoom.cameraRotation = area.GetComponent<CameraRotation>();
         return buttons;

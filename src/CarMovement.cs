@@ -2,9 +2,10 @@ using UnityEngine;
 using UnityStandardAssets.Utility;
 
 /// <summary>
-/// Drives a traffic car toward its tracker's waypoint at a steady speed, turning to face it. At each
-/// attempt start the car restarts on its tracker's sceneStartWaypointIndex, except that a car whose
-/// isThisFirstAttempt is set keeps the pose its level gave it, once.
+/// Drives a traffic car toward its tracker's waypoint at a steady speed, turning to face it. From its
+/// first frame the car heads for its tracker's sceneStartWaypointIndex; at each attempt start it goes
+/// back to the pose it had in that frame, the one its level's Start gave it, and heads there again,
+/// except that a car whose isThisFirstAttempt is set keeps going, once. A car with no route stays.
 /// </summary>
 public class CarMovement : MonoBehaviour
 {
@@ -12,6 +13,9 @@ public class CarMovement : MonoBehaviour
     public float speed = 8f;    // metres per second
 
     private WaypointProgressTracker tracker;
+    private bool hasFirstPose;
+    private Vector3 firstPosition;
+    private Quaternion firstRotation;
 
     void Awake()
     {
@@ -35,15 +39,32 @@ public class CarMovement : MonoBehaviour
             isThisFirstAttempt = false;
             return;
         }
-        tracker.PutOnWaypoint(tracker.sceneStartWaypointIndex);
+        if (!hasFirstPose || tracker.circuit == null) { return; }
+        transform.SetPositionAndRotation(firstPosition, firstRotation);
+        HeadForSceneStartWaypoint();
     }
 
     void Update()
     {
+        // Every Start, the level's too, has run before the first frame.
+        if (!hasFirstPose)
+        {
+            hasFirstPose = true;
+            firstPosition = transform.position;
+            firstRotation = transform.rotation;
+            HeadForSceneStartWaypoint();
+        }
         if (tracker.target != null)
         {
             DriveTowards(transform, tracker.target.position, speed);
         }
+    }
+
+    void HeadForSceneStartWaypoint()
+    {
+        if (tracker.circuit == null) { return; }
+        tracker.progressNum = tracker.sceneStartWaypointIndex;
+        tracker.target = tracker.circuit.GetWaypoint(tracker.progressNum);
     }
 
     /// <summary>

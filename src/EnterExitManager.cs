@@ -102,6 +102,7 @@ public class EnterExitManager : MonoBehaviour
 
         rccCamera.SetActive(true);
         cameraScript.SetPlayerCar(gameObject);
+        cameraPositionIndex = 0;
 
         // Handing over the buttons is what lets this car respond to input.
         mobileCarController.mobileButtons = mobileButtonsInput;

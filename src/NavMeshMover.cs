@@ -103,6 +103,7 @@ public class NavMeshMover : MonoBehaviour {
         targetIndex = 0;
         agent.isStopped = true;
         agent.ResetPath();
+        agent.isStopped = false;
         transform.SetPositionAndRotation(initialPositionHolder.transform.position, initialPositionHolder.transform.rotation);
 
         //reset the rigid body.

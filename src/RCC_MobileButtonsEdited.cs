@@ -26,6 +26,11 @@ public class RCC_MobileButtonsEdited : MonoBehaviour
     // Set by MobileCarController by speed.
     public float gyroFactor = 1f;
 
+    void Start()
+    {
+        ShowSteeringControls(StaticClasses.steeringMethod);
+    }
+
     void Update()
     {
         gasInput = gasButton.input;
@@ -54,7 +59,11 @@ public class RCC_MobileButtonsEdited : MonoBehaviour
     {
         StaticClasses.steeringMethod = method;
         PlayerPrefs.SetString(StaticClasses.STEERING_METHOD, method);
+        ShowSteeringControls(method);
+    }
 
+    void ShowSteeringControls(string method)
+    {
         steeringWheel.gameObject.SetActive(method == StaticClasses.STEERING_WHEEL);
         leftButton.gameObject.SetActive(method == StaticClasses.STEERING_ARROW);
         rightButton.gameObject.SetActive(method == StaticClasses.STEERING_ARROW);

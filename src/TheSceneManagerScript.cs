@@ -153,15 +153,14 @@ public class TheSceneManagerScript : MonoBehaviour
             ArrayList addedIndices = new ArrayList();
             foreach (GameObject trafficCar in trafficCars)
             {
-                // The upper bound of the int overload of Random.Range is exclusive, so the last
-                // material is never picked. For example, with 5 materials only indices 0 to 3 are
-                // used.
-                int randomMaterialIndex = Random.Range(0, StaticClasses.trafficCarMaterials.Length - 1);
+                // The upper bound of the int overload of Random.Range is exclusive, so every
+                // material can be picked.
+                int randomMaterialIndex = Random.Range(0, StaticClasses.trafficCarMaterials.Length);
                 // Each traffic car draws a material not yet taken. If there are more traffic cars
                 // than pickable materials, this loop never ends.
                 while (addedIndices.Contains(randomMaterialIndex))
                 {
-                    randomMaterialIndex = Random.Range(0, StaticClasses.trafficCarMaterials.Length - 1);
+                    randomMaterialIndex = Random.Range(0, StaticClasses.trafficCarMaterials.Length);
                 }
                 addedIndices.Add(randomMaterialIndex);
                 MeshRenderer renderer = trafficCar.GetComponent<MeshRenderer>();
@@ -237,6 +236,7 @@ public class TheSceneManagerScript : MonoBehaviour
         FirstSceneStart();
 
         // Analytics
+        levelOfScene = StaticClasses.LevelNumberAbs;
         string eventName = "Level" + levelOfScene + "_start";
         Analytics.CustomEvent(eventName, new Dictionary<string, object>
         {
@@ -376,10 +376,6 @@ public class TheSceneManagerScript : MonoBehaviour
 
     public void Submit(string message)
     {
-        if (trafficManager != null)
-        {
-            trafficManager.DisableCars();
-        }
         float gearValue = mobileButtons.gearInput;
 
         // An on-time submit needs the gear in park (gearInput 0). Otherwise the attempt stays open
@@ -393,6 +389,11 @@ public class TheSceneManagerScript : MonoBehaviour
             drivingDashboardAnimator.SetTrigger("SubmitPrompt");
             Invoke("ChangeTextBack", 5);
             return;
+        }
+
+        if (trafficManager != null)
+        {
+            trafficManager.DisableCars();
         }
 
 
@@ -886,14 +887,17 @@ public class TheSceneManagerScript : MonoBehaviour
     {
         if (lowQualityToggleFromFirstPerson.isOn)
         {
+            PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.LOW_QUALITY);
             QualitySettings.SetQualityLevel(0, true);
         }
         else if (normalQualityToggleFromFirstPerson.isOn)
         {
+            PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.NORMAL_QUALITY);
             QualitySettings.SetQualityLevel(2, true);
         }
         else if (highQualityToggleFromFirstPerson.isOn)
         {
+            PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.HIGH_QUALITY);
             QualitySettings.SetQualityLevel(4, true);
         }
     }

@@ -47,6 +47,7 @@ public class TrafficManagerScript : MonoBehaviour {
             // Cleared so a restored car does not keep its old momentum.
             trafficCars[i].GetComponent<Rigidbody>().velocity = Vector3.zero;
         }
+        StopCoroutine("SpawnCars");
         StartCoroutine("SpawnCars");
     }
 

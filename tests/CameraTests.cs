@@ -12,6 +12,9 @@ public class CameraTests : SceneTest
         Play.Frames();
         Camera camera = level.interiorCarCamera.GetComponent<Camera>();
         EventTrigger area = Scenes.Get<EventTrigger>("CameraArea");
+        int hooked = area.triggers.Count;
+        Play.Frames(10);
+        Assert.Equal(hooked, area.triggers.Count);
         area.OnBeginDrag(new PointerEventData { position = new Vector2(960, 540) });
         area.OnDrag(new PointerEventData { position = new Vector2(1152, 540) });
         Play.Frames(5);

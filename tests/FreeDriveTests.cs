@@ -41,6 +41,14 @@ public class FreeDriveTests : SceneTest
         Assert.Equal((true, false), (player.activeSelf, Scenes.Get("RCCCanvas").activeSelf));
         Assert.Null(freeDrive.currentActiveCar);
         Assert.Null(carB.GetComponent<MobileCarController>().mobileButtons);
+
+        // Out of the interior view and in again: the first press still goes to the interior.
+        freeDrive.CarEnter();
+        freeDrive.ChangeCamera();
+        freeDrive.CarExit();
+        freeDrive.CarEnter();
+        freeDrive.ChangeCamera();
+        Assert.True(Scenes.Get("InteriorCamera").activeSelf);
     }
 
     [Fact] // J12: the ad comes a minute into the drive, so this one takes a minute.

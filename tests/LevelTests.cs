@@ -20,10 +20,17 @@ public class LevelTests : SceneTest
         Assert.Equal(holder.GetChild(4).position, Scenes.Get("WhiteSedan").transform.position);
         Assert.False(Scenes.Get("BrownSedan").activeSelf);
 
-        // Each coloured car gets another paint, and never the last one.
-        Color[] paints = level.trafficCars.Select(c => c.GetComponent<MeshRenderer>().material.GetColor("_Color")).ToArray();
-        Assert.Equal(paints.Length, paints.Distinct().Count());
-        Assert.DoesNotContain(StaticClasses.trafficCarMaterials.Last().GetColor("_Color"), paints);
+        // Each coloured car gets another paint, and the last one comes up too within a few loads.
+        Color last = StaticClasses.trafficCarMaterials.Last().GetColor("_Color");
+        for (int load = 0; ; load++)
+        {
+            Color[] paints = StaticClasses.theSceneManagerScript.trafficCars.Select(c => c.GetComponent<MeshRenderer>().material.GetColor("_Color")).ToArray();
+            Assert.Equal(paints.Length, paints.Distinct().Count());
+            if (paints.Contains(last)) { break; }
+            Assert.True(load < 40, "the last paint never came up");
+            Engine.LoadScene(1);
+            Play.Frames();
+        }
     }
 
     [Theory] // J5
@@ -46,7 +53,8 @@ public class LevelTests : SceneTest
     [Fact] // J6
     public void EachStartPutsTheCarAtTheStartAndEveryThirdShowsAnAd()
     {
-        TheSceneManagerScript level = Level(1, 1);
+        TheSceneManagerScript level = null;
+        Assert.Contains("Analytics: Level8_start", Printed(() => level = Level(8, 1)));
         string[] starts = Enumerable.Range(0, 3).Select(i => Printed(() =>
         {
             level.sceneStart();
@@ -90,6 +98,7 @@ public class LevelTests : SceneTest
         level.Submit("OnTime");
         Assert.Equal("Gear must be set to P!", Scenes.Get<Text>("InfoToPlayer").text);
         Assert.Equal("", level.textABCDF.text);
+        Assert.All(level.trafficManager.trafficCars, c => Assert.True(c.activeSelf));
 
         Gear(level, 0);
         // 0.1 across, 0.55 along and 2.5 degrees off a bay turned 50 degrees: tier 8.
@@ -151,6 +160,8 @@ public class LevelTests : SceneTest
         level.sceneStart();
         Assert.Equal(home, walker.transform.position);
         Assert.False(level.mobileCarController.isDamaged);
+        Play.Seconds(2f);
+        Assert.NotEqual(home, walker.transform.position);
     }
 
     [Fact] // J9

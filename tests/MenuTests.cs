@@ -107,6 +107,7 @@ public class MenuTests : SceneTest
     [Fact] // J3
     public void FirstPersonQualityIsAppliedAndTheOtherTogglesFollow()
     {
+        PlayerPrefs.SetInt("QualitySettings", 4);   // a player who saved High before
         TheSceneManagerScript level = Level(1, 1);
         Play.Choose(level.lowQualityToggleFromFirstPerson, level.normalQualityToggleFromFirstPerson, level.highQualityToggleFromFirstPerson);
         level.SetQualityFromFirstPerson();
@@ -145,6 +146,7 @@ public class MenuTests : SceneTest
         TheSceneManagerScript level = Level(1, 1);
         level.sceneStart();
         RCC_MobileButtonsEdited buttons = level.mobileButtons;
+        Assert.Equal((true, false), (buttons.steeringWheel.gameObject.activeSelf, buttons.rightButton.gameObject.activeSelf));
         Toggle[] steering = Scenes.Toggles("ToggleWheel", "ToggleArrow", "ToggleTilt");
         buttons.steeringWheel.value = -0.5f;
         Input.acceleration = new Vector3(0.2f, 0, 0);

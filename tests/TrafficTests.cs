@@ -12,6 +12,9 @@ public class TrafficTests : SceneTest
         RCC_AICarControllerEdited[] cars = level.trafficManager.trafficCars.Select(c => c.GetComponent<RCC_AICarControllerEdited>()).ToArray();
         Assert.DoesNotContain(cars, c => c.enabled);
         level.sceneStart();
+        Play.Seconds(3.5f);
+        // A restart releases them again from the first, one every 4 s.
+        level.sceneStart();
         Play.Frames();
         Assert.Equal(new[] { true, false, false }, cars.Select(c => c.enabled && c.controlWithAI));
         Assert.Equal((0, 60f), (cars[0].currentWaypoint, cars[0].speed));
@@ -35,31 +38,50 @@ public class TrafficTests : SceneTest
     }
 
     [Fact] // J13
-    public void RoutedTrafficFollowsItsRouteAndRestartsByItsLevelsRule()
+    public void RoutedTrafficHeadsForItsStartWaypointAndEachStartPutsItBackOnItsSpot()
     {
-        TheSceneManagerScript level = Level(20, 5);
-        CarMovement[] moving = Object.FindObjectsOfType<CarMovement>().Where(c => c.enabled).ToArray();
-        Assert.Equal(4, moving.Length);
-        Vector3[] poses = moving.Select(c => c.transform.position).ToArray();
+        // Level 17 puts each car on its own spot, starts two at waypoint 2 and two at 45, and
+        // clears their flags.
+        TheSceneManagerScript level = Level(17, 3);
+        WaypointProgressTracker[] trackers = Moving();
+        Assert.Equal(new[] { 2, 2, 45, 45 }, trackers.Select(t => t.sceneStartWaypointIndex).OrderBy(i => i));
+        Assert.All(trackers, t => Assert.Same(t.circuit.GetWaypoint(t.sceneStartWaypointIndex), t.target));
+        Play.Seconds(1f);
         level.sceneStart();
-        Assert.Equal(poses, moving.Select(c => c.transform.position));
-        Assert.DoesNotContain(moving, c => c.isThisFirstAttempt);
+        Assert.Equal(Spots(6, 4), trackers.Select(t => t.transform.position).OrderBy(p => p.x));
+        Assert.All(trackers, t => Assert.Equal(t.sceneStartWaypointIndex, t.progressNum));
+
+        // Level 20 keeps its flags: its cars go on at the first start and go back at the next.
+        level = Level(20, 5);
+        trackers = Moving();
+        Vector3[] going = trackers.Select(t => t.transform.position).ToArray();
+        level.sceneStart();
+        Assert.Equal(going, trackers.Select(t => t.transform.position));
 
         // A car on Waypoints7 heads for each waypoint in turn and starts over at the end.
-        WaypointProgressTracker tracker = moving.Select(c => c.GetComponent<WaypointProgressTracker>()).First(t => t.circuit.name == "Waypoints7");
+        WaypointProgressTracker tracker = trackers.First(t => t.circuit.name == "Waypoints7");
         Until(() => tracker.progressNum == 2);
         Assert.True(Vector3.Distance(tracker.transform.position, tracker.circuit.GetWaypoint(1).position) < 1f);
         Until(() => tracker.progressNum != 2);
         Assert.Equal(1, tracker.progressNum);
         Assert.True(Vector3.Distance(tracker.transform.position, tracker.circuit.GetWaypoint(0).position) < 0.5f);
-
-        // The second attempt restarts each car on its route's first waypoint.
         level.sceneStart();
-        Assert.All(moving, c => Assert.Equal(c.GetComponent<WaypointProgressTracker>().circuit.GetWaypoint(0).position, c.transform.position));
+        Assert.Equal(Spots(6, 4), trackers.Select(t => t.transform.position).OrderBy(p => p.x));
 
-        // Level 19 clears the flag itself: its cars restart from the first attempt on.
-        level = Level(19, 5);
+        // Levels 21-30 route no traffic: it stands where it is, attempt after attempt.
+        level = Level(22, 5);
+        going = Object.FindObjectsOfType<CarMovement>().Select(c => c.transform.position).ToArray();
         level.sceneStart();
-        Assert.All(Object.FindObjectsOfType<CarMovement>().Where(c => c.enabled), c => Assert.Equal(c.GetComponent<WaypointProgressTracker>().circuit.GetWaypoint(0).position, c.transform.position));
+        level.Submit("OnTime");
+        level.sceneStart();
+        Play.Frames();
+        Assert.Equal(going, Object.FindObjectsOfType<CarMovement>().Select(c => c.transform.position));
+        Assert.Equal(level.carStartPosition.position, level.playerCar.transform.position);
     }
+
+    static WaypointProgressTracker[] Moving() =>
+        Object.FindObjectsOfType<CarMovement>().Where(c => c.enabled).Select(c => c.GetComponent<WaypointProgressTracker>()).ToArray();
+
+    static Vector3[] Spots(int first, int count) =>
+        Enumerable.Range(first, count).Select(i => GameObject.Find("Level" + StaticClasses.LevelScene).transform.GetChild(i).position).ToArray();
 }
