@@ -17,9 +17,9 @@ public class CameraRotation : MonoBehaviour
     bool openAreaPressed;
     /// <summary>
     /// Pointer positions are divided by the longer screen side so drag speed doesn't depend on
-    /// resolution; e.g. 540 px on a 1080 px screen gives 0.5.
+    /// resolution; e.g. 540 px on a 1080 px screen gives 0.5. Read as each drag begins.
     /// </summary>
-    float screenSize = Mathf.Max(Screen.width, Screen.height);
+    float screenSize;
     public float speedOfRotation = 10.0f;
     bool isDrag;
 
@@ -66,6 +66,7 @@ public class CameraRotation : MonoBehaviour
             data.Use();
 
             openAreaPressed = true;
+            screenSize = Mathf.Max(Screen.width, Screen.height);
             touchPrevPosition = pointerData.position / screenSize;
             isDrag = false;
         });

@@ -6,6 +6,7 @@ public class CarExitEnoughRoom : MonoBehaviour
     
 
     public bool isColliding;
+    int collidingCount;
 
 	// Use this for initialization
 	void Awake ()
@@ -19,7 +20,7 @@ public class CarExitEnoughRoom : MonoBehaviour
         // The player doesn't count as blocking the space needed to get out.
         if (!other.gameObject.name.Equals("PlayerFPS"))
         {
-            isColliding = true;
+            isColliding = ++collidingCount > 0;
         }
     }
 
@@ -27,7 +28,7 @@ public class CarExitEnoughRoom : MonoBehaviour
     {
         if (!other.gameObject.name.Equals("PlayerFPS"))
         {
-            isColliding = false;
+            isColliding = --collidingCount > 0;
         }
     }
 

@@ -15,7 +15,7 @@ public class CollisionDetection : MonoBehaviour {
 	}
 
     void OnTriggerEnter(Collider other) {
-        var col = other.gameObject.GetComponent<Collider>();
+        var col = other;
         // Trigger volumes are ignored; only solid colliders count as a crash.
         if (col != null && col.isTrigger)
             return;

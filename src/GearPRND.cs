@@ -86,7 +86,7 @@ public class GearPRND : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     public void OnPointerUp(PointerEventData eventData)
     {
         pressing = false;
-        cameraZoom.enabled = true;
+        cameraZoom.enabled = !isDisabledBefore;
         // Re-enabled on release; Update locks it again on the next frame if no brake is held.
         gear.interactable = true;
     }

@@ -45,12 +45,12 @@ public class Level15 : LevelParent //Passing
         }
 
         // The list is shuffled in place by swapping each position n, from the end down, with a
-        // random index. Random.Range with int arguments excludes its upper bound.
+        // random index from 0 to n. Random.Range with int arguments excludes its upper bound.
         int n = trafficCars.Count;
         while (n > 0)
         {
             n -= 1;
-            int rand = Random.Range(0, trafficCars.Count - 1);
+            int rand = Random.Range(0, n + 1);
             GameObject value = trafficCars[rand];
             trafficCars[rand] = trafficCars[n];
             trafficCars[n] = value;
@@ -67,9 +67,10 @@ public class Level15 : LevelParent //Passing
         }
 
         Transform[] trafficCons = new Transform[trafficCars.Count - 3];
-        trafficCons[0] = levelSpecificHolder.transform.GetChild(7);
-        trafficCons[1] = levelSpecificHolder.transform.GetChild(8);
-        trafficCons[2] = levelSpecificHolder.transform.GetChild(9);
+        for (int k = 0; k < trafficCons.Length; ++k)
+        {
+            trafficCons[k] = levelSpecificHolder.transform.GetChild(7 + k);
+        }
 
         WaypointCircuit waypoints = GameObject.Find("Waypoints3").GetComponent<WaypointCircuit>();
 

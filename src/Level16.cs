@@ -64,21 +64,20 @@ public class Level16 : LevelParent //Overtaking
         while (n > 0)
         {
             n -= 1;
-            int rand = Random.Range(0, trafficCars.Count - 1);
+            int rand = Random.Range(0, n + 1);
             GameObject value = trafficCars[rand];
             trafficCars[rand] = trafficCars[n];
             trafficCars[n] = value;
         }
 
-        // Logged because only four spawn transforms are filled below, so a count above four would
-        // index past them.
+        // Logged because each moving car below takes its own spawn child from index 6 onward.
         print("Traffic Cars count: " + trafficCars.Count);
 
         Transform[] trafficCons = new Transform[trafficCars.Count];
-        trafficCons[0] = levelSpecificHolder.transform.GetChild(6);
-        trafficCons[1] = levelSpecificHolder.transform.GetChild(7);
-        trafficCons[2] = levelSpecificHolder.transform.GetChild(8);
-        trafficCons[3] = levelSpecificHolder.transform.GetChild(9);
+        for (int k = 0; k < trafficCons.Length; ++k)
+        {
+            trafficCons[k] = levelSpecificHolder.transform.GetChild(6 + k);
+        }
 
         WaypointCircuit waypoints = GameObject.Find("Waypoints4").GetComponent<WaypointCircuit>();
 

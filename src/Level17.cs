@@ -76,19 +76,18 @@ public class Level17 : LevelParent //Angle Parking
         while (n > 0)
         {
             n -= 1;
-            int rand = Random.Range(0, trafficCars.Count - 1);
+            int rand = Random.Range(0, n + 1);
             GameObject value = trafficCars[rand];
             trafficCars[rand] = trafficCars[n];
             trafficCars[n] = value;
         }
 
-        // Only four spawn transforms, children 6 to 9, are filled, so the loop below needs at most
-        // four remaining cars.
+        // Each remaining car takes its own spawn child from index 6 onward.
         Transform[] trafficCons = new Transform[trafficCars.Count];
-        trafficCons[0] = levelSpecificHolder.transform.GetChild(6);
-        trafficCons[1] = levelSpecificHolder.transform.GetChild(7);
-        trafficCons[2] = levelSpecificHolder.transform.GetChild(8);
-        trafficCons[3] = levelSpecificHolder.transform.GetChild(9);
+        for (int k = 0; k < trafficCons.Length; ++k)
+        {
+            trafficCons[k] = levelSpecificHolder.transform.GetChild(6 + k);
+        }
 
         WaypointCircuit waypoints = GameObject.Find("Waypoints4").GetComponent<WaypointCircuit>();
 

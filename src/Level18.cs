@@ -66,19 +66,19 @@ public class Level18 : LevelParent //Parking with Perpendicular lines
         while (n > 0)
         {
             n -= 1;
-            int rand = Random.Range(0, trafficCars.Count - 1);
+            int rand = Random.Range(0, n + 1);
             GameObject value = trafficCars[rand];
             trafficCars[rand] = trafficCars[n];
             trafficCars[n] = value;
         }
 
-        // The array is as long as the list of moving cars, but only four entries are filled, so
-        // more than four moving cars would place a null transform.
+        // The array is as long as the list of moving cars, each with its own spawn child from index
+        // 6 onward.
         Transform[] trafficCons = new Transform[trafficCars.Count];
-        trafficCons[0] = levelSpecificHolder.transform.GetChild(6);
-        trafficCons[1] = levelSpecificHolder.transform.GetChild(7);
-        trafficCons[2] = levelSpecificHolder.transform.GetChild(8);
-        trafficCons[3] = levelSpecificHolder.transform.GetChild(9);
+        for (int k = 0; k < trafficCons.Length; ++k)
+        {
+            trafficCons[k] = levelSpecificHolder.transform.GetChild(6 + k);
+        }
 
         WaypointCircuit waypoints = GameObject.Find("Waypoints4").GetComponent<WaypointCircuit>();
 

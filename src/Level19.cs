@@ -69,9 +69,8 @@ public class Level19 : LevelParent
         while (len > 0)
         {
             len--;
-            // The int overload of Random.Range excludes its maximum, so the pick lies in 0 to
-            // Count-2. With a single car, Range(0, 0) returns 0.
-            int random = Random.Range(0, trafficCarsList.Count - 1);
+            // The int overload of Random.Range excludes its maximum, so the pick lies in 0 to len.
+            int random = Random.Range(0, len + 1);
             GameObject oldValue = trafficCarsList[random];
             trafficCarsList[random] = trafficCarsList[len];
             trafficCarsList[len] = oldValue;

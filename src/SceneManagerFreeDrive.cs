@@ -167,9 +167,8 @@ public class SceneManagerFreeDrive : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Uses only the minute and second parts of Elapsed, so the count wraps back to zero after
-        // an hour of play, and ad times past 3599 seconds are never reached.
-        int elapsedSeconds = (stopwatch.Elapsed.Minutes * 60) + (stopwatch.Elapsed.Seconds);
+        // Whole seconds of play, however long the drive.
+        int elapsedSeconds = (int)stopwatch.Elapsed.TotalSeconds;
         elapsedTime = elapsedSeconds;
 
         // The countdown and ad branches compare whole seconds for equality, so each message is
@@ -199,7 +198,7 @@ public class SceneManagerFreeDrive : MonoBehaviour
             // moved forward on the next line.
             GameController.ShowVideoAd();
             //Make the ad show times
-            adShowTime += (adShowTime + deltaTimeForAd);
+            adShowTime += deltaTimeForAd;
             infoToPlayerText.text = "Enjoy Driving!";
             infoToPlayerFirstPerson.text = "Choose Car and Drive!";
         }

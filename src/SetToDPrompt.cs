@@ -20,8 +20,7 @@ public class SetToDPrompt : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // When the gear value is 0.5 or more, the bool is left as it is, so a prompt already
-        // showing is not hidden here.
+        // When the gear value is 0.5 or more, a prompt already showing is hidden.
         if(gearPRND.value < 0.5f)
         {
             if (gas.pressing)
@@ -32,6 +31,10 @@ public class SetToDPrompt : MonoBehaviour
             {
                 animator.SetBool("ShowPrompt", false);
             }
+        }
+        else
+        {
+            animator.SetBool("ShowPrompt", false);
         }
     }
 }

@@ -24,8 +24,8 @@ public class SubmitButtonPrompt : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
 
-        // Throws if the entering collider has no parent, since parent is then null.
-        if (other.gameObject.transform.parent.name.Equals("PlayerCar"))
+        // A collider with no parent is not the car's.
+        if (other.gameObject.transform.parent != null && other.gameObject.transform.parent.name.Equals("PlayerCar"))
         {
             uiAnimator.SetTrigger("SubmitPrompt");
         }

@@ -121,6 +121,7 @@ public class TheSceneManagerScript : MonoBehaviour
 
     public GameObject[] trafficCars;
     public bool isFirstSceneStart = true;
+    GameObject parkedSnapshot;
 
     void Awake()
     {
@@ -156,9 +157,9 @@ public class TheSceneManagerScript : MonoBehaviour
                 // The upper bound of the int overload of Random.Range is exclusive, so every
                 // material can be picked.
                 int randomMaterialIndex = Random.Range(0, StaticClasses.trafficCarMaterials.Length);
-                // Each traffic car draws a material not yet taken. If there are more traffic cars
-                // than pickable materials, this loop never ends.
-                while (addedIndices.Contains(randomMaterialIndex))
+                // Each traffic car draws a material not yet taken; once every material is taken,
+                // any may be drawn again.
+                while (addedIndices.Contains(randomMaterialIndex) && addedIndices.Count < StaticClasses.trafficCarMaterials.Length)
                 {
                     randomMaterialIndex = Random.Range(0, StaticClasses.trafficCarMaterials.Length);
                 }
@@ -252,11 +253,12 @@ public class TheSceneManagerScript : MonoBehaviour
         int duration = stopwatch.Elapsed.Minutes * 60 + stopwatch.Elapsed.Seconds;
         if (stopwatch.IsRunning)
         {
-            // Submit resets the stopwatch, so the out-of-time submit fires once. In that frame,
-            // remaining is still computed from the old duration and can be -1.
+            // Submit resets the stopwatch, so the out-of-time submit fires once, and the time shown
+            // stays at its last value.
             if (duration > timeToCompleteInSeconds)
             {
                 Submit("OutOfTime");
+                return;
             }
             int remaining = timeToCompleteInSeconds - duration;
             // Remaining seconds are whole numbers, so this matches on every frame of those
@@ -534,10 +536,13 @@ public class TheSceneManagerScript : MonoBehaviour
 
     IEnumerator ShowPerfectPosition()
     {
-        // The snapshot of where the car stopped is taken on a new scene object. Each call creates
-        // one that is never destroyed.
-        GameObject temp = new GameObject();
-        Transform parkedPosition = temp.transform;
+        // The snapshot of where the car stopped is taken on one scene object, made on the first
+        // call and used again by the next.
+        if (parkedSnapshot == null)
+        {
+            parkedSnapshot = new GameObject();
+        }
+        Transform parkedPosition = parkedSnapshot.transform;
         parkedPosition.position = playerCar.transform.position;
         parkedPosition.rotation = playerCar.transform.rotation;
 

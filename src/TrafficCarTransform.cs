@@ -19,8 +19,12 @@ public class TrafficCarTransform : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         Debug.Log("TrafficTrigger is entered!");
-        // This assumes the entering collider has a parent. Only objects whose parent holds the AI
-        // controller are moved back to the spawn point, with their waypoints restarted.
+        // Only objects whose parent holds the AI controller are moved back to the spawn point, with
+        // their waypoints restarted; a collider with no parent is left alone.
+        if (other.gameObject.transform.parent == null)
+        {
+            return;
+        }
         GameObject carObject = other.gameObject.transform.parent.gameObject;
         RCC_AICarControllerEdited carController = carObject.GetComponent<RCC_AICarControllerEdited>();
         if (carController != null)

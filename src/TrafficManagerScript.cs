@@ -62,6 +62,7 @@ public class TrafficManagerScript : MonoBehaviour {
             trafficCars[i].GetComponent<Rigidbody>().velocity = Vector3.zero;
             trafficCars[i].SetActive(false);
         }
+        StopCoroutine("SpawnCars");
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class CameraTests : SceneTest
@@ -21,6 +22,15 @@ public class CameraTests : SceneTest
         area.OnEndDrag(new PointerEventData());
         Play.Frames(5);
         Assert.Equal(5f, camera.transform.rotation.eulerAngles.y, 2);
+
+        // At Low quality the screen is smaller: the same share of it turns the view as far.
+        Play.Choose(Scenes.Get<Toggle>("ToggleQualityLow"), Scenes.Toggles("ToggleQualityLow", "ToggleQualityNormal", "ToggleQualityHigh"));
+        level.gameController.SetQuality();
+        area.OnBeginDrag(new PointerEventData { position = new Vector2(768, 432) });
+        area.OnDrag(new PointerEventData { position = new Vector2(921.6f, 432) });
+        Play.Frames(5);
+        area.OnEndDrag(new PointerEventData());
+        Assert.Equal(10f, camera.transform.rotation.eulerAngles.y, 2);
 
         Input.touches = new[]
         {

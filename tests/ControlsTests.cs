@@ -21,11 +21,14 @@ public class ControlsTests : SceneTest
         Play.Press(level.mobileButtons.gasButton.gameObject);
         Play.Frames();
         Assert.True(Scenes.Get<Animator>("DrivingDashboard").GetBool("ShowPrompt"));
-        Play.Release(level.mobileButtons.gasButton.gameObject);
 
+        // In D the prompt goes, though the gas is still held.
         Play.Press(level.mobileButtons.handbrakeButton.gameObject);
         Play.Slide(gear, 3);
+        Play.Frames();
         Assert.Equal(3, gear.value);
+        Assert.False(Scenes.Get<Animator>("DrivingDashboard").GetBool("ShowPrompt"));
+        Play.Release(level.mobileButtons.gasButton.gameObject);
         Assert.True(Scenes.Get<CameraZoom>("InteriorCamera").enabled);
         Play.Seconds(5.02f);
         Assert.Equal("Let's park this Car!", Scenes.Get<Text>("InfoToPlayer").text);

@@ -51,21 +51,24 @@ public class FreeDriveTests : SceneTest
         Assert.True(Scenes.Get("InteriorCamera").activeSelf);
     }
 
-    [Fact] // J12: the ad comes a minute into the drive, so this one takes a minute.
+    [Fact] // J12: the ad comes a minute into the drive and the next 30 s later, so this one takes 88 s.
     public void AnAdIsCountedDownFromThreeSeconds()
     {
         SceneManagerFreeDrive freeDrive = FreeDrive();
         List<string> shown = new List<string>();
+        System.Action watch = () =>
+        {
+            Wait(250);
+            if (shown.LastOrDefault() != freeDrive.infoToPlayerFirstPerson.text) { shown.Add(freeDrive.infoToPlayerFirstPerson.text); }
+        };
         string printed = Printed(() =>
         {
-            while (freeDrive.elapsedTime <= 60)
-            {
-                Wait(250);
-                if (shown.LastOrDefault() != freeDrive.infoToPlayerFirstPerson.text) { shown.Add(freeDrive.infoToPlayerFirstPerson.text); }
-            }
+            while (freeDrive.elapsedTime <= 60) { watch(); }
         });
-        Assert.Equal(new[] { "", "Ad will be shown in 3 seconds", "Ad will be shown in 2 seconds", "Ad will be shown in 1 second", "Choose Car and Drive!" }, shown);
         Assert.Equal("Enjoy Driving!", Scenes.Get<UnityEngine.UI.Text>("InfoToPlayer").text);
         Assert.Single(printed.Split('\n'), line => line.StartsWith("Appodeal: show"));
+        while (freeDrive.elapsedTime < 88) { watch(); }
+        Assert.Equal(new[] { "", "Ad will be shown in 3 seconds", "Ad will be shown in 2 seconds", "Ad will be shown in 1 second", "Choose Car and Drive!",
+            "Ad will be shown in 3 seconds", "Ad will be shown in 2 seconds" }, shown);
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -31,6 +32,12 @@ public class LevelTests : SceneTest
             Engine.LoadScene(1);
             Play.Frames();
         }
+
+        // With fewer paints than cars, a paint is used again once each one is taken.
+        System.Action build = Engine.sceneBuilders[1];
+        Engine.sceneBuilders[1] = () => { build(); Scenes.Get<GameController>("GameController").trafficCarMaterials = StaticClasses.trafficCarMaterials.Take(2).ToArray(); };
+        Assert.True(Task.Run(() => { Engine.LoadScene(1); Play.Frames(); }).Wait(10000), "the paints ran out");
+        Assert.Equal(2, StaticClasses.theSceneManagerScript.trafficCars.Select(c => c.GetComponent<MeshRenderer>().material.GetColor("_Color")).Distinct().Count());
     }
 
     [Theory] // J5
@@ -48,6 +55,30 @@ public class LevelTests : SceneTest
         Level(levelNumber, buildIndex);
         Transform holder = Scenes.Get("Level" + StaticClasses.LevelScene).transform;
         Assert.Equal(holder.GetChild(spot).position, Scenes.Get(name).transform.position);
+    }
+
+    [Theory] // J5: with a traffic car less or more in the scene, each moving one still gets its own spot.
+    [InlineData(15, 2, "WhiteTaxi", 7, 2)]
+    [InlineData(15, 2, "WhiteTaxi", 7, 4)]
+    [InlineData(16, 3, "GreenSedan", 6, 5)]
+    [InlineData(17, 3, "GreenSedan", 6, 3)]
+    [InlineData(18, 3, "GreenSedan", 6, 5)]
+    public void RoutedLevelsPlaceEveryMovingCarTheSceneHolds(int levelNumber, int buildIndex, string car, int firstSpot, int movingCars)
+    {
+        int usual = levelNumber == 15 ? 3 : 4;
+        System.Action build = Engine.sceneBuilders[buildIndex];
+        Engine.sceneBuilders[buildIndex] = () =>
+        {
+            build();
+            if (movingCars < usual) { Scenes.Get(car).SetActive(false); }
+            else { Object.Instantiate(Scenes.Get(car), Vector3.zero, Quaternion.Euler(0, 0, 0)); }
+        };
+        TheSceneManagerScript level = Level(levelNumber, buildIndex);
+        level.sceneStart();
+        level.sceneStart();
+        Transform holder = Scenes.Get("Level" + StaticClasses.LevelScene).transform;
+        Vector3[] moving = Object.FindObjectsOfType<CarMovement>().Where(c => c.enabled).Select(c => c.transform.position).OrderBy(p => p.x).ToArray();
+        Assert.Equal(Enumerable.Range(firstSpot, movingCars).Select(i => holder.GetChild(i).position), moving);
     }
 
     [Fact] // J6

@@ -35,6 +35,13 @@ public class TrafficTests : SceneTest
 
         level.Submit("OnTime");
         Assert.DoesNotContain(cars, c => c.gameObject.activeSelf);
+
+        // Put away early, the cars are not released while they wait for the next start.
+        level.sceneStart();
+        Play.Frames();
+        level.Submit("OnTime");
+        Play.Seconds(8.1f);
+        Assert.DoesNotContain(cars, c => c.enabled || c.controlWithAI);
     }
 
     [Fact] // J13
