@@ -7,7 +7,7 @@ using Xunit;
 public class LevelTests : SceneTest
 {
     [Fact] // J5
-    public void LevelStartShowsTheCarInItsBayFromTheOpeningView()
+    public async Task LevelStartShowsTheCarInItsBayFromTheOpeningView()
     {
         TheSceneManagerScript level = Level(1, 1);
         Transform holder = Scenes.Get("Level1").transform;
@@ -36,7 +36,7 @@ public class LevelTests : SceneTest
         // With fewer paints than cars, a paint is used again once each one is taken.
         System.Action build = Engine.sceneBuilders[1];
         Engine.sceneBuilders[1] = () => { build(); Scenes.Get<GameController>("GameController").trafficCarMaterials = StaticClasses.trafficCarMaterials.Take(2).ToArray(); };
-        Assert.True(Task.Run(() => { Engine.LoadScene(1); Play.Frames(); }).Wait(10000), "the paints ran out");
+        await Task.Run(() => { Engine.LoadScene(1); Play.Frames(); }).WaitAsync(System.TimeSpan.FromSeconds(10));
         Assert.Equal(2, StaticClasses.theSceneManagerScript.trafficCars.Select(c => c.GetComponent<MeshRenderer>().material.GetColor("_Color")).Distinct().Count());
     }
 
