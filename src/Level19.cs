@@ -77,14 +77,12 @@ public class Level19 : LevelParent
         }
 
         print("Traffic Cars count: " + trafficCarsList.Count);
-        // Five slots are filled, from children 7 to 11, so the list needs at least five traffic
-        // cars.
+        // One slot is filled for each traffic car, from child 7 onward.
         Transform[] carPositions = new Transform[trafficCarsList.Count];
-        carPositions[0] = levelSpecificHolder.transform.GetChild(7);
-        carPositions[1] = levelSpecificHolder.transform.GetChild(8);
-        carPositions[2] = levelSpecificHolder.transform.GetChild(9);
-        carPositions[3] = levelSpecificHolder.transform.GetChild(10);
-        carPositions[4] = levelSpecificHolder.transform.GetChild(11);
+        for (int k = 0; k < carPositions.Length; ++k)
+        {
+            carPositions[k] = levelSpecificHolder.transform.GetChild(7 + k);
+        }
         UnityStandardAssets.Utility.WaypointCircuit[] waypointCircuits = new UnityStandardAssets.Utility.WaypointCircuit[2];
         waypointCircuits[0] = GameObject.Find("Waypoints5").GetComponent<UnityStandardAssets.Utility.WaypointCircuit>();
         waypointCircuits[1] = GameObject.Find("Waypoints6").GetComponent<UnityStandardAssets.Utility.WaypointCircuit>();

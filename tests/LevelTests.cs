@@ -63,9 +63,10 @@ public class LevelTests : SceneTest
     [InlineData(16, 3, "GreenSedan", 6, 5)]
     [InlineData(17, 3, "GreenSedan", 6, 3)]
     [InlineData(18, 3, "GreenSedan", 6, 5)]
+    [InlineData(19, 5, "Toyota", 7, 4)]
     public void RoutedLevelsPlaceEveryMovingCarTheSceneHolds(int levelNumber, int buildIndex, string car, int firstSpot, int movingCars)
     {
-        int usual = levelNumber == 15 ? 3 : 4;
+        int usual = levelNumber == 15 ? 3 : levelNumber == 19 ? 5 : 4;
         System.Action build = Engine.sceneBuilders[buildIndex];
         Engine.sceneBuilders[buildIndex] = () =>
         {
