@@ -5,7 +5,7 @@ using Xunit;
 
 public class CameraTests : SceneTest
 {
-    [Fact] // J15
+    [Fact]
     public void ADragTurnsTheInteriorViewAndAPinchNarrowsItWithinItsLimits()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -47,7 +47,7 @@ public class CameraTests : SceneTest
         Assert.True(Scenes.Get<CameraRotation>("CameraArea").enabled);
     }
 
-    [Fact] // J15
+    [Fact]
     public void TheSignFacesItsCameraAndTheCylinderMakesWayForTheCar()
     {
         TheSceneManagerScript level = Level(1, 1);

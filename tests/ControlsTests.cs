@@ -4,7 +4,7 @@ using Xunit;
 
 public class ControlsTests : SceneTest
 {
-    [Fact] // J11
+    [Fact]
     public void TheGearMovesOnlyWithABrakeHeld()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -34,7 +34,7 @@ public class ControlsTests : SceneTest
         Assert.Equal("Let's park this Car!", Scenes.Get<Text>("InfoToPlayer").text);
     }
 
-    [Fact] // J11
+    [Fact]
     public void GasBrakeAndTorqueFollowTheSpeedBands()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -77,7 +77,7 @@ public class ControlsTests : SceneTest
         Assert.Equal(2, car.gearNumber);
     }
 
-    [Fact] // J11
+    [Fact]
     public void ButtonsRampTheirInputWhilePressed()
     {
         Level(1, 1);

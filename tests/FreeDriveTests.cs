@@ -5,7 +5,7 @@ using Xunit;
 
 public class FreeDriveTests : SceneTest
 {
-    [Fact] // J12
+    [Fact]
     public void ThePlayerDrivesTheCarWalkedIntoAndGetsOutBesideIt()
     {
         SceneManagerFreeDrive freeDrive = FreeDrive();
@@ -51,7 +51,7 @@ public class FreeDriveTests : SceneTest
         Assert.True(Scenes.Get("InteriorCamera").activeSelf);
     }
 
-    [Fact] // J12: the ad comes a minute into the drive and the next 30 s later, so this one takes 88 s.
+    [Fact] // The ad comes a minute into the drive and the next 30 s later, so this one takes 88 s.
     public void AnAdIsCountedDownFromThreeSeconds()
     {
         SceneManagerFreeDrive freeDrive = FreeDrive();

@@ -4,7 +4,7 @@ using Xunit;
 
 public class HelperTests : SceneTest
 {
-    [Fact] // J16
+    [Fact]
     public void TheGateOpensForThePlayersCarAndTheSubmitZonePrompts()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -18,7 +18,7 @@ public class HelperTests : SceneTest
         Assert.Contains("SubmitPrompt", Scenes.Get<Animator>("DrivingDashboard").triggers);
     }
 
-    [Fact] // J17
+    [Fact]
     public void MirrorsRenderAtTheirRateOnlyWhileEnabled()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -51,7 +51,7 @@ public class HelperTests : SceneTest
         Assert.InRange(thirdPerson.writes - writes, 4, 6);
     }
 
-    [Fact] // J18
+    [Fact]
     public void EditorHelpersListTheTrafficAndDrawTheBrakeZones()
     {
         string printed = Printed(() =>

@@ -6,7 +6,7 @@ using Xunit;
 
 public class LevelTests : SceneTest
 {
-    [Fact] // J5
+    [Fact]
     public async Task LevelStartShowsTheCarInItsBayFromTheOpeningView()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -40,7 +40,7 @@ public class LevelTests : SceneTest
         Assert.Equal(2, StaticClasses.theSceneManagerScript.trafficCars.Select(c => c.GetComponent<MeshRenderer>().material.GetColor("_Color")).Distinct().Count());
     }
 
-    [Theory] // J5
+    [Theory]
     [InlineData(2, 1, "BlueAudi", 3)]
     [InlineData(13, 2, "BlueAudi", 3)]
     [InlineData(14, 2, "RedAudi", 5)]
@@ -57,7 +57,7 @@ public class LevelTests : SceneTest
         Assert.Equal(holder.GetChild(spot).position, Scenes.Get(name).transform.position);
     }
 
-    [Theory] // J5: with a traffic car less or more in the scene, each moving one still gets its own spot.
+    [Theory] // With a traffic car less or more in the scene, each moving one still gets its own spot.
     [InlineData(15, 2, "WhiteTaxi", 7, 2)]
     [InlineData(15, 2, "WhiteTaxi", 7, 4)]
     [InlineData(16, 3, "GreenSedan", 6, 5)]
@@ -82,7 +82,7 @@ public class LevelTests : SceneTest
         Assert.Equal(Enumerable.Range(firstSpot, movingCars).Select(i => holder.GetChild(i).position), moving);
     }
 
-    [Fact] // J6
+    [Fact]
     public void EachStartPutsTheCarAtTheStartAndEveryThirdShowsAnAd()
     {
         TheSceneManagerScript level = null;
@@ -100,7 +100,7 @@ public class LevelTests : SceneTest
         Assert.False(level.sceneCamera.activeSelf);
     }
 
-    [Fact] // J6
+    [Fact]
     public void TheCountdownPromptsAndSubmitsOnceTimeIsUp()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -120,7 +120,7 @@ public class LevelTests : SceneTest
         Assert.Equal("00:00", level.textTimeValue.text);
     }
 
-    [Fact] // J7
+    [Fact]
     public void SubmitNeedsParkThenGradesThePoseInTheBaysOwnFrame()
     {
         TheSceneManagerScript level = Level(3, 1);
@@ -146,7 +146,7 @@ public class LevelTests : SceneTest
         Assert.Equal("B+", PlayerPrefs.GetString("Level3"));
     }
 
-    [Fact] // J7
+    [Fact]
     public void OwnLaddersGradeAndOutOfTimeInGearCostsAStep()
     {
         TheSceneManagerScript level = Level(16, 3);
@@ -173,7 +173,7 @@ public class LevelTests : SceneTest
         Assert.False(level.playerCarCollider.enabled);
     }
 
-    [Fact] // J8
+    [Fact]
     public void ACrashFailsTheAttemptAndAHitPedestrianIsPutBackNextStart()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -196,7 +196,7 @@ public class LevelTests : SceneTest
         Assert.NotEqual(home, walker.transform.position);
     }
 
-    [Fact] // J9
+    [Fact]
     public void ExitIsRefusedWithoutRoomAndTheMessageGoesBackAfterFiveSeconds()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -222,7 +222,7 @@ public class LevelTests : SceneTest
         Assert.Equal((false, true, true), (level.playerFPS.activeSelf, level.interiorCarCamera.activeSelf, level.canvasCar.activeSelf));
     }
 
-    [Fact] // J9
+    [Fact]
     public void LeavingTheAreaPutsTheCarBackOrThePlayerBesideIt()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -246,7 +246,7 @@ public class LevelTests : SceneTest
         Assert.False(StaticClasses.carExitEnoughRoom.isColliding);
     }
 
-    [Fact] // J10
+    [Fact]
     public void PauseStopsTheTimerAndResumeLetsItGoOn()
     {
         TheSceneManagerScript level = Level(1, 1);

@@ -6,7 +6,7 @@ public class MenuTests : SceneTest
 {
     static Text Card(int level, string part) => Scenes.Get("LevelCard" + level).transform.Find(part).GetComponent<Text>();
 
-    [Fact] // J1
+    [Fact]
     public void CardsShowTheSavedResultOrNoAttempt()
     {
         PlayerPrefs.SetString("Level1", "B");
@@ -24,7 +24,7 @@ public class MenuTests : SceneTest
         Assert.False(Card(3, "ABCDF").enabled);
     }
 
-    [Fact] // J2
+    [Fact]
     public void ChosenLevelLoadsItsMapAndLevel()
     {
         Level(14, 2);
@@ -41,7 +41,7 @@ public class MenuTests : SceneTest
         Assert.Equal(Scenes.FreeDrive, Engine.activeSceneIndex);
     }
 
-    [Fact] // J2
+    [Fact]
     public void NextLevelShowsAnAdFirst()
     {
         TheSceneManagerScript level = Level(2, 1);
@@ -55,7 +55,7 @@ public class MenuTests : SceneTest
         Assert.True(Scenes.Get("Level3").activeSelf);
     }
 
-    [Fact] // J2
+    [Fact]
     public void RestartAndMainMenuButtonsFadeThenLoad()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -81,7 +81,7 @@ public class MenuTests : SceneTest
         Assert.Equal(1, Engine.activeSceneIndex);
     }
 
-    [Fact] // J3
+    [Fact]
     public void LowQualityIsSavedAndScalesTheScreenUntilAnotherIsChosen()
     {
         GameController menu = Menu();
@@ -104,7 +104,7 @@ public class MenuTests : SceneTest
         Assert.Equal(4, QualitySettings.GetQualityLevel());
     }
 
-    [Fact] // J3
+    [Fact]
     public void FirstPersonQualityIsAppliedAndTheOtherTogglesFollow()
     {
         PlayerPrefs.SetInt("QualitySettings", 4);   // a player who saved High before
@@ -123,7 +123,7 @@ public class MenuTests : SceneTest
         Assert.Equal((4, 4), (PlayerPrefs.GetInt("QualitySettings"), QualitySettings.GetQualityLevel()));
     }
 
-    [Fact] // J4
+    [Fact]
     public void FirstRunSavesWheelAndTheMenuOnlySavesTheChoice()
     {
         GameController menu = Menu();
@@ -140,7 +140,7 @@ public class MenuTests : SceneTest
         Assert.True(Scenes.Get<Toggle>("ToggleArrow").isOn);
     }
 
-    [Fact] // J4
+    [Fact]
     public void EachSteeringChoiceChangesWhatSteersTheCar()
     {
         TheSceneManagerScript level = Level(1, 1);

@@ -4,7 +4,7 @@ using Xunit;
 
 public class PedestrianTests : SceneTest
 {
-    [Fact] // J14
+    [Fact]
     public void PedestriansWalkTheirWaysInOrderEachInItsOwnTime()
     {
         Level(1, 1);

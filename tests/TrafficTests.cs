@@ -5,7 +5,7 @@ using Xunit;
 
 public class TrafficTests : SceneTest
 {
-    [Fact] // J13
+    [Fact]
     public void FirstMapTrafficIsReleasedEveryFourSecondsAndSlowsInTheBrakeZone()
     {
         TheSceneManagerScript level = Level(1, 1);
@@ -44,7 +44,7 @@ public class TrafficTests : SceneTest
         Assert.DoesNotContain(cars, c => c.enabled || c.controlWithAI);
     }
 
-    [Fact] // J13
+    [Fact]
     public void RoutedTrafficHeadsForItsStartWaypointAndEachStartPutsItBackOnItsSpot()
     {
         // Level 17 puts each car on its own spot, starts two at waypoint 2 and two at 45, and
