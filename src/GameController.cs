@@ -273,7 +273,7 @@ public class GameController : MonoBehaviour
             if (StaticClasses.SCREEN_HEIGHT_VALUE == 0) { StaticClasses.SCREEN_HEIGHT_VALUE = Screen.height; }
             if (StaticClasses.SCREEN_WIDTH_VALUE == 0) { StaticClasses.SCREEN_WIDTH_VALUE = Screen.width; }
 
-            Screen.SetResolution((int)((float)(StaticClasses.SCREEN_WIDTH_VALUE) * 0.8f), (int)((float)(StaticClasses.SCREEN_HEIGHT_VALUE) * 0.8f), true);
+            Screen.SetResolution((int)(StaticClasses.SCREEN_WIDTH_VALUE * 0.8f), (int)(StaticClasses.SCREEN_HEIGHT_VALUE * 0.8f), true);
         }
         else if (normalQualityToggle.isOn == true)
         {
