@@ -266,7 +266,7 @@ public class GameController : MonoBehaviour
             // becomes 1536x864.
             PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.LOW_QUALITY);
 
-            QualitySettings.SetQualityLevel(0, true);
+            QualitySettings.SetQualityLevel(StaticClasses.LOW_QUALITY, true);
 
             // The native size is recorded only once (while still 0), so choosing Low again scales
             // from the original size, not the reduced one.
@@ -279,7 +279,7 @@ public class GameController : MonoBehaviour
         {
             PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.NORMAL_QUALITY);
 
-            QualitySettings.SetQualityLevel(2, true);
+            QualitySettings.SetQualityLevel(StaticClasses.NORMAL_QUALITY, true);
 
             // Restores the native size only if Low has already recorded it.
             if (StaticClasses.SCREEN_HEIGHT_VALUE > 0 && StaticClasses.SCREEN_WIDTH_VALUE > 0) { Screen.SetResolution(StaticClasses.SCREEN_WIDTH_VALUE, StaticClasses.SCREEN_HEIGHT_VALUE, true); }
@@ -288,7 +288,7 @@ public class GameController : MonoBehaviour
         {
             PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.HIGH_QUALITY);
 
-            QualitySettings.SetQualityLevel(4, true);
+            QualitySettings.SetQualityLevel(StaticClasses.HIGH_QUALITY, true);
 
             if (StaticClasses.SCREEN_WIDTH_VALUE > 0 && StaticClasses.SCREEN_HEIGHT_VALUE > 0) { Screen.SetResolution(StaticClasses.SCREEN_WIDTH_VALUE, StaticClasses.SCREEN_HEIGHT_VALUE, true); }
         }

@@ -311,20 +311,20 @@ public class SceneManagerFreeDrive : MonoBehaviour
             // Levels 0, 2 and 4 match LOW_QUALITY, NORMAL_QUALITY and HIGH_QUALITY, the values
             // that SetQualityToggles switches on. Passing true applies the costly changes, such as
             // anti-aliasing, right away.
-            QualitySettings.SetQualityLevel(0, true);
+            QualitySettings.SetQualityLevel(StaticClasses.LOW_QUALITY, true);
         }
         else if(normalQualityToggleFromFirstPerson.isOn)
         {
             
             PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.NORMAL_QUALITY);
             UnityEngine.Debug.Log("Setting Quality Normal From First Person");
-            QualitySettings.SetQualityLevel(2, true);
+            QualitySettings.SetQualityLevel(StaticClasses.NORMAL_QUALITY, true);
         }
         else if(highQualityToggleFromFirstPerson.isOn)
         {
             PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.HIGH_QUALITY);
             UnityEngine.Debug.Log("Setting Quality High From First Person");
-            QualitySettings.SetQualityLevel(4, true);
+            QualitySettings.SetQualityLevel(StaticClasses.HIGH_QUALITY, true);
         }
     }
  

@@ -893,17 +893,17 @@ public class TheSceneManagerScript : MonoBehaviour
         if (lowQualityToggleFromFirstPerson.isOn)
         {
             PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.LOW_QUALITY);
-            QualitySettings.SetQualityLevel(0, true);
+            QualitySettings.SetQualityLevel(StaticClasses.LOW_QUALITY, true);
         }
         else if (normalQualityToggleFromFirstPerson.isOn)
         {
             PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.NORMAL_QUALITY);
-            QualitySettings.SetQualityLevel(2, true);
+            QualitySettings.SetQualityLevel(StaticClasses.NORMAL_QUALITY, true);
         }
         else if (highQualityToggleFromFirstPerson.isOn)
         {
             PlayerPrefs.SetInt(StaticClasses.QUALITY_SETTINGS, StaticClasses.HIGH_QUALITY);
-            QualitySettings.SetQualityLevel(4, true);
+            QualitySettings.SetQualityLevel(StaticClasses.HIGH_QUALITY, true);
         }
     }
 
